@@ -681,6 +681,9 @@ namespace mebatch
 		{
 			System.Diagnostics.Process proc=new System.Diagnostics.Process();
 			proc.StartInfo.FileName=lnkftp.Text;
+			// Mono's shell execute opens no URL: the desktop's opener does it there.
+			if (Environment.OSVersion.Platform==PlatformID.Unix)
+				{proc.StartInfo.FileName="xdg-open"; proc.StartInfo.Arguments="\""+lnkftp.Text+"\"";}
 			proc.Start();
 		}
 

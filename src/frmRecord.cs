@@ -83,7 +83,7 @@ namespace mebatch
         /// Format handed to WriteXMLRecord on the non-z39.50 path; marc21xml together with a save
         /// name ending in .mrc selects the five-argument call.
         /// </summary>
-        public mglobal.XMLTYPES _xmlType = mglobal.XMLTYPES.unknown;
+        public mglobal.XMLTYPES _xmlType = mglobal.XMLTYPES.none;
 
 		private void InitializeComponent()
 		{

@@ -481,6 +481,12 @@ namespace mebatch
                 sfile = "?file=xml/unicode/index.xml";
 
             objhelp.StartInfo.FileName = cglobal.mglobal.AppPath() + "docs\\index.html" + sfile;
+            // Mono's shell execute opens no URL or document: the desktop's opener does it there.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                objhelp.StartInfo.Arguments = "\"" + objhelp.StartInfo.FileName.Replace('\\', '/') + "\"";
+                objhelp.StartInfo.FileName = "xdg-open";
+            }
             objhelp.Start();
         }
         #endregion HelpFiles
