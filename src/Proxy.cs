@@ -38,6 +38,7 @@ namespace mebatch
                                                        DestinationUrl,
                                                        ref AutoProxyOptions,
                                                        ref ProxyInfo);
+            int LastError = Win32Api.GetLastError();
             Win32Api.WinHttpCloseHandle(Session);
 
             //If we got a proxy back
@@ -48,7 +49,7 @@ namespace mebatch
             }
             else
             {
-                Console.WriteLine("Error: {0}", Win32Api.GetLastError());
+                Console.WriteLine("Error: {0}", LastError);
             }
 
             return null;

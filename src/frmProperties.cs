@@ -638,15 +638,15 @@ namespace mebatch
 			string output="";
 			foreach (ComboBox selector in stcSelector)
 			{
-				switch(selector.SelectedIndex)
+				switch(selector.Text=="Normalized" ? 101 : selector.SelectedIndex)
 				{
 					case 0:
 						output+="|";
 						break;
-					case 1:case 2:case 3:case 4:case 5:case 6:
+					case 1:case 2:case 3:case 4:case 5:case 6:case 7:
 						output+=selector.SelectedIndex.ToString()+"|";
 						break;
-					case 7:case 101:
+					case 101:
 						output+="101"+"|";
 						break;
 					default:
@@ -665,14 +665,14 @@ namespace mebatch
 				case "":
 					l.SelectedIndex=0;
 					break;
-				case "0":case "1":case "2":case "3":case "4":case "5":case "6":
+				case "0":case "1":case "2":case "3":case "4":case "5":case "6":case "7":
 					l.SelectedIndex=Convert.ToInt32(s);
 					break;
-				case "101":case "7":
-					l.SelectedIndex=7;
+				case "101":
+					l.SelectedIndex=l.Items.IndexOf("Normalized");
 					break;
 				default:
-					l.SelectedIndex=7;
+					l.SelectedIndex=l.Items.IndexOf("Normalized");
 					break;
 			}
 		}
@@ -685,6 +685,7 @@ namespace mebatch
 			if (Environment.OSVersion.Platform==PlatformID.Unix)
 				{proc.StartInfo.FileName="xdg-open"; proc.StartInfo.Arguments="\""+lnkftp.Text+"\"";}
 			proc.Start();
+			proc.Dispose();
 		}
 
 		private void cmdSave_Click(object sender, System.EventArgs e)
@@ -736,6 +737,10 @@ namespace mebatch
 				{
 					cglobal.cxmlini.SaveSettings(mglobal.ME_BATCH,"service[@id='"+this._id+"']","elementset",cmbElement.Text);
 				}
+			}
+			else
+			{
+				cglobal.cxmlini.SaveSettings(mglobal.ME_BATCH,"service[@id='"+this._id+"']","elementset","");
 			}
 			Close();
 		}

@@ -453,12 +453,14 @@ namespace mebatch
                 y += Convert.ToInt32(size.Height);
                 if (y >= e.MarginBounds.Bottom)
                 {
+                    printBrush.Dispose();
                     e.HasMorePages = true;
                     return;
                 }
             }
             // Reset after the last page so a later print job starts again from the first line.
             linesPrinted = 0;
+            printBrush.Dispose();
             e.HasMorePages = false;
         }
 

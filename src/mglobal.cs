@@ -283,6 +283,7 @@ namespace mebatch
 
         public bool IsMARCString(string sSource)
         {
+            if (sSource.Length < 5) return false;
             for (int i = 0; i < 5; i++)
             {
                 if (char.IsNumber(sSource[i]) != true)
@@ -295,7 +296,7 @@ namespace mebatch
         public bool IsMARC(string sSource)
         {
             char[] marcFile = new char[1024];
-            FileStream fDocBuffer = new FileStream(sSource, FileMode.Open);
+            FileStream fDocBuffer = new FileStream(sSource, FileMode.Open, FileAccess.Read);
 
             StreamReader Reader = new System.IO.StreamReader(fDocBuffer, Encoding.GetEncoding(1252));
             Reader.Read(marcFile, 0, 1024);
@@ -337,14 +338,16 @@ namespace mebatch
                 c.Font = ctr.Font;
                 if (c.GetType() == typeof(Label))
                 {
-                    SizeF s = c.CreateGraphics().MeasureString(c.Text, c.Font);
+                    Graphics g = c.CreateGraphics();
+                    SizeF s = g.MeasureString(c.Text, c.Font);
+                    g.Dispose();
                     float fSpace = s.Height * 0.25f;
                     float fHeight = s.Height + fSpace;
                     float fWidth = s.Width;
                     int relwidth = 1;
                     if ((s.Width - c.Width) > 0)
                     {
-                        relwidth = Convert.ToInt32(Math.Round(s.Width / c.Width));
+                        relwidth = Convert.ToInt32(Math.Floor(s.Width / c.Width));
                         if ((int)s.Width % c.Width > 0)
                             relwidth++;
                     }
@@ -386,7 +389,9 @@ namespace mebatch
                 {
                     if (c.GetType() == typeof(MenuStrip))
                     {
-                        SizeF menu_s = fm.CreateGraphics().MeasureString(c.Text, fm.Font);
+                        Graphics menu_g = fm.CreateGraphics();
+                        SizeF menu_s = menu_g.MeasureString(c.Text, fm.Font);
+                        menu_g.Dispose();
                         float menu_Height = menu_s.Height + (menu_s.Height * 0.25f);
                         c.Height = (int)menu_Height + 3;
                     }
@@ -525,7 +530,7 @@ namespace mebatch
                 if (Overwrite == false && File.Exists(sfilename))
                 {
                     objFile = new StreamReader(sfilename, Encoding.UTF8);
-                    objFile.BaseStream.Seek(objFile.BaseStream.Length - 30, SeekOrigin.Begin);
+                    objFile.BaseStream.Seek(Math.Max(0, objFile.BaseStream.Length - 30), SeekOrigin.Begin);
                     sbuf = objFile.ReadToEnd();
                     objFile.Close();
 
@@ -542,7 +547,7 @@ namespace mebatch
                     }
 
                     FileStream fs = new FileStream(sfilename, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
-                    fs.Seek(fs.Length - (30 - intEnd), SeekOrigin.Begin);
+                    fs.Seek(fs.Length - Encoding.UTF8.GetByteCount(sbuf.Substring((int)intEnd)), SeekOrigin.Begin);
 
                     objWriter = new StreamWriter(fs, Encoding.UTF8);
                     objWriter.Write(sXML + sFooter);
@@ -582,6 +587,7 @@ namespace mebatch
 
                 int inttoss = 0;
                 int result = Bin.ReadMARCXMLtoMARC(ref TempMARCXML, ref TempMARCFile, out inttoss);
+                File.Delete(TempMARCXML);
                 if (result > 0)
                 {
                     string tempString = "";
@@ -589,6 +595,7 @@ namespace mebatch
 
                     tempString = sr.ReadToEnd();
                     sr.Close();
+                    File.Delete(TempMARCFile);
 
                     string marcout = tempString;
 
@@ -598,7 +605,10 @@ namespace mebatch
                     return true;
                 }
                 else
+                {
+                    File.Delete(TempMARCFile);
                     return false;
+                }
             }
         }
         #endregion Xml Convertor Handling

@@ -66,11 +66,11 @@ namespace mebatch.Tests
                     F<ComboBox>(back, "lstSubject").Text, F<ComboBox>(back, "lstISBN").Text, F<ComboBox>(back, "cmbElement").Text));
         }
 
-        // The element set is saved as F or B for Full or Brief, other text as it is, and nothing when blank.
+        // The element set is saved as F or B for Full or Brief, other text as it is, and blank when cleared.
         [Theory]
         [InlineData("Brief", "B", "Brief")]
         [InlineData("SomeSet", "SomeSet", "SomeSet")]
-        [InlineData("", null, "")]
+        [InlineData("", "", "")]
         public void ElementSetIsSavedAsALetterOrAsTyped(string typed, string saved, string loaded)
         {
             string db = Helpers.NewDatabase(Helpers.NewDir());
@@ -84,7 +84,8 @@ namespace mebatch.Tests
         }
 
         // No attribute chosen saves a blank structure, which loads back as blank lists; once one
-        // is chosen, lists never touched are saved as 101 and load back as the eighth entry.
+        // is chosen, lists never touched are saved as 101 and load back as Normalized. Author's
+        // Ordered Word (its eighth entry) and Normalized (its ninth) each come back as chosen.
         [Fact]
         public void StructureIsBlankWithoutAttributesAndUntouchedListsBecome101()
         {
@@ -99,10 +100,17 @@ namespace mebatch.Tests
             F<ComboBox>(frm, "lstTitle").Text = "Key";
             Save(frm);
             Assert.Equal("101|3|101|101", Service(db, "2")["structure"].InnerText);
-            frmProperties back = new frmProperties();
+            frmProperties back = new frmProperties { _id = "2" };
             back.LoadRecord("2");
-            Assert.Equal("Ordered Word", F<ComboBox>(back, "lstAuthor").Text);
+            Assert.Equal("Normalized", F<ComboBox>(back, "lstAuthor").Text);
             Assert.Equal("Normalized", F<ComboBox>(back, "lstISBN").Text);
+
+            F<ComboBox>(back, "lstAuthor").Text = "Ordered Word";
+            Save(back);
+            Assert.Equal("7|3|101|101", Service(db, "2")["structure"].InnerText);
+            frmProperties ordered = new frmProperties();
+            ordered.LoadRecord("2");
+            Assert.Equal("Ordered Word", F<ComboBox>(ordered, "lstAuthor").Text);
         }
 
         [Fact]

@@ -98,8 +98,10 @@ namespace mebatch.Tests
             Assert.Equal(2, doc.DocumentElement.ChildNodes.Count);
 
             string marc = Path.Combine(dir, "y.mrc");
+            int temps = Directory.GetFiles(Path.GetTempPath(), "tmp*.tmp").Length;
             Download(record, marc);
             Assert.Contains("aA title /\x1F" + "cby someone $5.\x1E\x1D", Latin(marc));
+            Assert.Equal(temps, Directory.GetFiles(Path.GetTempPath(), "tmp*.tmp").Length);
         }
 
         [Theory]
