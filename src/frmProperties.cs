@@ -557,14 +557,14 @@ namespace mebatch
 				MessageBox.Show("Database could not be found.");
 				return;
 			}
-			txt_Name.Text=SetXMLValue(objNode,"name");
-			txt_Host.Text=SetXMLValue(objNode,"host");
-			txt_Port.Text=SetXMLValue(objNode,"port");
-			txt_Database.Text=SetXMLValue(objNode,"database");
-			lstSyntax.Text=SetXMLValue(objNode,"syntax");
-			txt_Username.Text=SetXMLValue(objNode,"username");
-			txt_Password.Text=SetXMLValue(objNode,"password");
-			strOutput=SetXMLValue(objNode,"show");
+			txt_Name.Text=GetXMLValue(objNode,"name");
+			txt_Host.Text=GetXMLValue(objNode,"host");
+			txt_Port.Text=GetXMLValue(objNode,"port");
+			txt_Database.Text=GetXMLValue(objNode,"database");
+			lstSyntax.Text=GetXMLValue(objNode,"syntax");
+			txt_Username.Text=GetXMLValue(objNode,"username");
+			txt_Password.Text=GetXMLValue(objNode,"password");
+			strOutput=GetXMLValue(objNode,"show");
 			if (strOutput.ToLower()=="yes")
 			{
 				ck_Show.Checked=true;
@@ -573,7 +573,7 @@ namespace mebatch
 			{
 				ck_Show.Checked=false;
 			}
-			strOutput=SetXMLValue(objNode,"search_pause");
+			strOutput=GetXMLValue(objNode,"search_pause");
 			if (strOutput.ToLower()=="yes")
 			{
 				ck_Paused.Checked=true;
@@ -583,7 +583,7 @@ namespace mebatch
 				ck_Paused.Checked=false;
 			}
 			//Attribute structures
-			strOutput=SetXMLValue(objNode,"structure");
+			strOutput=GetXMLValue(objNode,"structure");
 			if (strOutput!="")
 			{
 				string[] structValues=strOutput.Split("|".ToCharArray());
@@ -600,7 +600,7 @@ namespace mebatch
 				this.SetStructure(lstISBN,"0");			
 			}
 			//Get element set value
-			strOutput=SetXMLValue(objNode,"elementset");
+			strOutput=GetXMLValue(objNode,"elementset");
 			if (strOutput!="")
 			{
 				if (strOutput.ToLower()=="f")
@@ -617,7 +617,7 @@ namespace mebatch
 				}
 			}
 
-			strOutput=SetXMLValue(objNode,"timeout");
+			strOutput=GetXMLValue(objNode,"timeout");
 			if (strOutput!="")
 			{
 				txt_timeout.Text=strOutput;
@@ -625,7 +625,7 @@ namespace mebatch
 
 		}
 		//General function to return the text value of an XML Node  - advancing to next child node
-		string SetXMLValue(XmlNode objNode,string s)
+		string GetXMLValue(XmlNode objNode,string s)
 		{
 			XmlNode child=objNode.SelectSingleNode(s);
 			if(child==null){return "";}
