@@ -314,7 +314,7 @@ namespace mebatch
 			// returns without closing the form.
 			if (save.Length == 0 | Path.GetFileName(save) == "")
 			{
-				save = cglobal.mglobal.SaveFile(cglobal.mglobal.UserDataPath(),"MARC Files (*.mrc)|*.mrc|MARC Text Files (*.mrk)|*.mrk|All Files (*.*)|*.*","mrc","Save File");
+				save = cglobal.mglobal.SaveFile(cglobal.mglobal.UserDataPath(),mglobal.D_FILTER,"mrc","Save File");
 				if (save.Length == 0)
 				{
 					MessageBox.Show("MarcEdit will be unable to download this file until the save file has been set.","MarcEdit 6.2");
@@ -419,7 +419,7 @@ namespace mebatch
 
 			// The picked path always replaces the text box, even when empty, but is stored in
 			// settings only when non-empty.
-			save = cglobal.mglobal.SaveFile("","MARC Files (*.mrc)|*.mrc|MARC Text Files (*.mrk)|*.mrk|All Files (*.*)|*.*",".mrc","Save File:");
+			save = cglobal.mglobal.SaveFile("",mglobal.D_FILTER,".mrc","Save File:");
 			txt_Save.Text = save;
 			if (save.Length > 0) 
 			{
