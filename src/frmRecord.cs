@@ -447,8 +447,8 @@ namespace mebatch
             // line and the page ends there.
             while (linesPrinted < lines.Length)
             {
-                newRectangle = new RectangleF(x, y, e.MarginBounds.Width, (float)e.MarginBounds.Height);
-                size = e.Graphics.MeasureString(lines[linesPrinted], txt_MARC.Font, new SizeF(e.MarginBounds.Width, (float)e.MarginBounds.Height));
+                newRectangle = new RectangleF(x, y, e.MarginBounds.Width, e.MarginBounds.Height);
+                size = e.Graphics.MeasureString(lines[linesPrinted], txt_MARC.Font, new SizeF(e.MarginBounds.Width, e.MarginBounds.Height));
                 e.Graphics.DrawString(lines[linesPrinted++], txt_MARC.Font, printBrush, newRectangle);
                 y += Convert.ToInt32(size.Height);
                 if (y >= e.MarginBounds.Bottom)
