@@ -343,7 +343,6 @@ namespace mebatch
                     g.Dispose();
                     float fSpace = s.Height * 0.25f;
                     float fHeight = s.Height + fSpace;
-                    float fWidth = s.Width;
                     int relwidth = 1;
                     if ((s.Width - c.Width) > 0)
                     {
@@ -597,10 +596,8 @@ namespace mebatch
                     sr.Close();
                     File.Delete(TempMARCFile);
 
-                    string marcout = tempString;
-
                     StreamWriter sw2 = new StreamWriter(sfilename, AppendOverwrite, Encoding.GetEncoding(1252));
-                    sw2.Write(marcout);
+                    sw2.Write(tempString);
                     sw2.Close();
                     return true;
                 }
